@@ -1,0 +1,44 @@
+using Application.Contracts.Application.Services.Api.SystemServices;
+using Microsoft.Extensions.Hosting;
+
+namespace Api.Infrastracture.BackgroundServices;
+
+public class VerifyRequestsBackgroundService : BackgroundService
+{
+    public IServiceProvider Services { get; }
+
+
+    public VerifyRequestsBackgroundService(
+        IServiceProvider services
+        )
+    {
+        Services = services;
+    }
+
+    protected override async Task ExecuteAsync(CancellationToken stoppingToken)
+    {
+        while (!stoppingToken.IsCancellationRequested)
+        {
+            try
+            {
+                using (var scope = Services.CreateScope())
+                {
+                    var scopedProcessingService =
+                        scope.ServiceProvider
+                            .GetRequiredService<IVerifyRequestsService>();
+                    await scopedProcessingService.Handle();
+                }
+            }
+            catch
+            {
+            }
+
+            await Task.Delay(TimeSpan.FromSeconds(8), stoppingToken);
+        }
+    }
+
+    public override async Task StopAsync(CancellationToken stoppingToken)
+    {
+        await base.StopAsync(stoppingToken);
+    }
+}

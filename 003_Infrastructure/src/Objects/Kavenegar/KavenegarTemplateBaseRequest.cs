@@ -1,0 +1,13 @@
+namespace Infrastructure.Objects.Kavenegar
+{
+    public class KavenegarTemplateBaseRequest
+    {
+        public string receptor { get; set; }
+        public string token1 { get; set; }
+        public string template { get; set; }
+        public string token10 { get; set; }
+        public string token20 { get; set; }
+        public string token2 { get; set; }
+        public string token3 { get; set; }
+    }
+}
