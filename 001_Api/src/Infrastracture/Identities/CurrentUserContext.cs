@@ -12,5 +12,13 @@ namespace Api.Infrastracture.Identities
         {
             _contextAccessor = contextAccessor;
         }
+
+        /// <summary>
+        /// The zone the panel sends with the request, else Tehran's.
+        /// </summary>
+        public string GetTimeZone()
+        {
+            return _contextAccessor.HttpContext?.Request.Headers["TimeZone"].FirstOrDefault() ?? "Asia/Tehran";
+        }
     }
 }

@@ -1,0 +1,8 @@
+namespace Domain.Enums;
+
+public enum ApiType
+{
+    Rest,
+    Post,
+    Get
+}

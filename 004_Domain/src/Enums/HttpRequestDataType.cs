@@ -1,0 +1,8 @@
+namespace Domain.Enums;
+
+public enum HttpRequestDataType
+{
+    None,
+    Json,
+    Raw
+}

@@ -1,0 +1,6 @@
+namespace Domain.Models.VairableDefinitions;
+
+public class CurrencyExchangeRateRulesModel
+{
+    public int Id { get; set; }
+}

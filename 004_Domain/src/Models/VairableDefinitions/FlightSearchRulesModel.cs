@@ -1,0 +1,6 @@
+namespace Domain.Models.VairableDefinitions;
+
+public class FlightSearchRulesModel
+{
+    public int Id { get; set; }
+}

@@ -1,0 +1,10 @@
+using Application.DTOs.Panel.Partners;
+using Domain.Enums;
+
+namespace Application.Contracts.Application;
+
+public interface IUpdateProviderActiveRoutes
+{
+    ProviderType ProviderType { get; }
+    ProviderInfoForActiveRoutesDTOModel ProviderInfoForActiveRoutes { get; set; }
+}
