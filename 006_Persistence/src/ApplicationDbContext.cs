@@ -31,6 +31,8 @@ public class ApplicationDbContext : DbContext
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
+        modelBuilder.Entity<ClientsModel>().HasMany(c => c.ClientProviders).WithOne().HasForeignKey(c => c.ClientId);
+
         // The reference rows: one for each ProviderType and each request status the code sets.
         modelBuilder.Entity<ProviderTypesModel>().Property(c => c.Id).ValueGeneratedNever();
         modelBuilder.Entity<ProviderTypesModel>().HasData(

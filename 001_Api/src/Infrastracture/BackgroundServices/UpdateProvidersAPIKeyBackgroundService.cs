@@ -45,13 +45,13 @@ public class UpdateProvidersAPIKeyBackgroundService : BackgroundService
 
                     await _clientsMemoryCache.Update();
                 }
-
-                await Task.Delay(TimeSpan.FromMinutes(delayInterval));
             }
             catch (Exception ex)
             {
                 _systemBackgroundworkerExceptionLogger.Write(ex);
             }
+
+            await Task.Delay(TimeSpan.FromMinutes(delayInterval), cancellationToken);
         }
     }
 
