@@ -1,7 +1,13 @@
+using System.Collections.Concurrent;
 using System.Net;
 using System.Text.Json;
+using Api.Infrastracture.BackgroundServices;
+using Application.Contracts.Application.Logger.Api;
 using Application.Contracts.Application.MemoryCache.Api;
+using Application.Contracts.Application.Services.Api;
+using Application.Contracts.Application.Services.Api.SystemServices;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Xunit;
 using static Tests.ApiStartTests;
 
@@ -92,5 +98,33 @@ public class BookingTests
         Assert.Equal(4, Status(await Call("/IssueTicket", $"\"ReservationId\":\"{id}\"")));
         await Call("/IssueTicket", $"\"ReservationId\":\"{id}\"", expected: HttpStatusCode.BadRequest);
         await Call("/FlightBook", "\"ProviderId\":2,\"FlightProposalReference\":\"A300\"," + Passengers, expected: HttpStatusCode.BadRequest);
+    }
+
+    private class FailingService : IVerifyRequestsService, IUpdateProvidersApiKeyService, ISystemBackgroundworkerExceptionLogger
+    {
+        public readonly ConcurrentQueue<Exception> Logged = new();
+        public Task Handle() => throw new InvalidOperationException("database error");
+        public Task ExecuteAsync(int? providerId) => throw new HttpRequestException("provider is down");
+        public void Write(Exception ex) => Logged.Enqueue(ex);
+    }
+
+    [Fact]
+    public async Task Background_services_log_a_failed_run_and_wait_before_the_next()
+    {
+        var failing = new FailingService();
+        var services = new ServiceCollection().AddSingleton<IVerifyRequestsService>(failing).AddSingleton<IUpdateProvidersApiKeyService>(failing).BuildServiceProvider();
+        var workers = new BackgroundService[] { new VerifyRequestsBackgroundService(services, failing), new UpdateProvidersAPIKeyBackgroundService(services, failing, null) };
+
+        foreach (var worker in workers)
+        {
+            await worker.StartAsync(default);
+        }
+        await Task.Delay(1000);
+        foreach (var worker in workers)
+        {
+            await worker.StopAsync(default);
+        }
+
+        Assert.Equal(new[] { "database error", "provider is down" }, failing.Logged.Select(c => c.Message).Order());
     }
 }

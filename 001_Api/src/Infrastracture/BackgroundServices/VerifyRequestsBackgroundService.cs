@@ -1,3 +1,4 @@
+using Application.Contracts.Application.Logger.Api;
 using Application.Contracts.Application.Services.Api.SystemServices;
 using Microsoft.Extensions.Hosting;
 
@@ -8,11 +9,15 @@ public class VerifyRequestsBackgroundService : BackgroundService
     public IServiceProvider Services { get; }
 
 
+    readonly ISystemBackgroundworkerExceptionLogger _systemBackgroundworkerExceptionLogger;
+
     public VerifyRequestsBackgroundService(
-        IServiceProvider services
+        IServiceProvider services,
+        ISystemBackgroundworkerExceptionLogger systemBackgroundworkerExceptionLogger
         )
     {
         Services = services;
+        _systemBackgroundworkerExceptionLogger = systemBackgroundworkerExceptionLogger;
     }
 
     protected override async Task ExecuteAsync(CancellationToken stoppingToken)
@@ -29,8 +34,9 @@ public class VerifyRequestsBackgroundService : BackgroundService
                     await scopedProcessingService.Handle();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                _systemBackgroundworkerExceptionLogger.Write(ex);
             }
 
             await Task.Delay(TimeSpan.FromSeconds(8), stoppingToken);
