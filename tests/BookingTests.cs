@@ -6,6 +6,11 @@ using Application.Contracts.Application.Logger.Api;
 using Application.Contracts.Application.MemoryCache.Api;
 using Application.Contracts.Application.Services.Api;
 using Application.Contracts.Application.Services.Api.SystemServices;
+using Application.Contracts.Infrastructure.Api.Flights.Travelist;
+using Application.DTOs.Api.Flights.Travelist.Issue.Book;
+using Application.DTOs.Api.Partners;
+using Domain.Models.Partners;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Xunit;
@@ -98,6 +103,21 @@ public class BookingTests
         Assert.Equal(4, Status(await Call("/IssueTicket", $"\"ReservationId\":\"{id}\"")));
         await Call("/IssueTicket", $"\"ReservationId\":\"{id}\"", expected: HttpStatusCode.BadRequest);
         await Call("/FlightBook", "\"ProviderId\":2,\"FlightProposalReference\":\"A300\"," + Passengers, expected: HttpStatusCode.BadRequest);
+    }
+
+    [Fact]
+    public async Task Travelist_booking_fails_on_a_reply_without_a_message()
+    {
+        await using var supplier = WebApplication.Create();
+        supplier.Urls.Add("http://127.0.0.1:5102");
+        supplier.MapPost("/flight/book", () => new { data = new { id = 7 } });
+        await supplier.StartAsync();
+        using var scope = _api.Services.CreateScope();
+
+        var booking = await scope.ServiceProvider.GetRequiredService<ITravelistBookingRestClient>().SendRequest("1", new TravelistBookingRequestDTOModel(),
+            new ClientProvidersDTOModel { ClientId = 1, ProviderId = 3, Provider = new ProvidersModel { URL = "http://127.0.0.1:5102" } });
+
+        Assert.Equal((HttpStatusCode.OK, false), (booking.StatusCode, booking.IsSuccess));
     }
 
     private class FailingService : IVerifyRequestsService, IUpdateProvidersApiKeyService, ISystemBackgroundworkerExceptionLogger

@@ -22,7 +22,7 @@ namespace Infrastructure.EmailServices
         {
             try
             {
-                var mail = new MailMessage
+                using var mail = new MailMessage
                 {
                     From = new MailAddress(options.Value.emailAddress),
                     Subject = _setting.Subject,
@@ -34,7 +34,7 @@ namespace Infrastructure.EmailServices
                 mail.To.Add(_setting.Receiver);
 
 
-                SmtpClient smtp = new SmtpClient();
+                using SmtpClient smtp = new SmtpClient();
                 smtp.Host = options.Value.emailHost;
                 smtp.EnableSsl = true;
                 smtp.Port = options.Value.emailPort;
@@ -46,8 +46,6 @@ namespace Infrastructure.EmailServices
                 smtp.Credentials = NetworkCred;
 
                 await smtp.SendMailAsync(mail);
-                mail.Dispose();
-                smtp.Dispose();
 
                 return new SysResult { IsSuccess = true, Message = "ایمیل با موفقیت ارسال گردید", Value = true };
             }

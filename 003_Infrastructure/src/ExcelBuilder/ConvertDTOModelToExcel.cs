@@ -88,7 +88,7 @@ namespace Infrastructure.ExcelBuilder
                 sheet.Columns().AdjustToContents();
 
                 excelWorkbook.SaveAs(stream);
-                fileName = $"FlightOrders_{DateTime.Now:yyyyMMdd_HHmmss}.xlsx";
+                fileName = $"{typeof(T).Name}_{DateTime.Now:yyyyMMdd_HHmmss}.xlsx";
             }
 
             return new ExcelExportResultDTOModel()

@@ -58,10 +58,10 @@ public class TravelistBookingRestClient : ITravelistBookingRestClient, IScoped
                                 clientProvider.ProviderId);
 
         // Success needs the message to equal "success" ignoring case and the data to carry an id;
-        // a missing message would throw before the data checks run.
+        // a missing message is a failure.
         response.IsSuccess = response.StatusCode == HttpStatusCode.OK 
             && response.Response is not null
-            && response.Response.message.ToLower()== "success" 
+            && response.Response.message?.ToLower()== "success" 
             && response.Response.data is not null
             && response.Response.data.id.HasValue;
 

@@ -58,7 +58,7 @@ public class TravelistCheckOfferRestClient : ITravelistCheckOfferRestClient, ISc
         response.IsSuccess = response.StatusCode == HttpStatusCode.OK
             && response.Response is not null
             && response.Response.data is not null
-            && response.Response.message.ToLower() == "ok" 
+            && response.Response.message?.ToLower() == "ok" 
             && !string.IsNullOrWhiteSpace(response.Response.data.reservation_id);
         
         return response;
