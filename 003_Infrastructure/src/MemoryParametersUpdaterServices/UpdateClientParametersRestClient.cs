@@ -37,7 +37,7 @@ namespace Infrastructure.MemoryParametersUpdaterServices
             {
                 ApiType = ApiType.Rest,
                 Data = request,
-                Url = $"{_appConfig.Value.webServiceUrl}{"/UpdateClient"}",
+                Url = $"{_appConfig.Value.webServiceUrl}/UpdateClient",
                 HttpRequestDataType = HttpRequestDataType.Json,
                 Timeout = 30_000,
                 Headers = null

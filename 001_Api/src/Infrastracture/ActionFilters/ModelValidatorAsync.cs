@@ -11,7 +11,7 @@ public class ModelValidatorAsync : ActionFilterAttribute
     {
         if (!context.ModelState.IsValid)
         {
-            throw new InvalidInputParametersException(string.Empty); ;
+            throw new InvalidInputParametersException(string.Empty);
         }
 
         await base.OnActionExecutionAsync(context, next);

@@ -28,7 +28,7 @@ namespace Infrastructure.WebServices.Api.FlightServices.Airtour
             {
                 ApiType = ApiType.Rest,
                 Data = request,
-                Url = $"{clientProvider.Provider.URL}{"/Air_Available"}",
+                Url = $"{clientProvider.Provider.URL}/Air_Available",
                 HttpRequestDataType = HttpRequestDataType.Json,
                 Timeout = timeOut,
                 Headers = null
