@@ -28,11 +28,11 @@ public class UpdateMemoryParamentersController : ControllerBase
     [Route("UpdateClient")]
     public async Task<SysResult> UpdateClient([FromBody] HashIdentifierDTOModel request)
     {
-        var decript = Convert.ToInt64(request.HashId.DecriptWithDESAlgoritm(false));
-        var updateUnixTams = DateTime.UtcNow.ToUnixDateTime();
-        if (updateUnixTams > decript)
+        var expiryUnixTime = Convert.ToInt64(request.HashId.DecriptWithDESAlgoritm(false));
+        var nowUnixTime = DateTime.UtcNow.ToUnixDateTime();
+        if (nowUnixTime > expiryUnixTime)
         {
-            throw new Exception("InvalidParameter"); ;
+            throw new Exception("InvalidParameter");
 
         }
 
