@@ -45,13 +45,10 @@ namespace Application.UseCases.Panel.Partners.Providers.Handlers.Queries
                 Url = provider == null ? string.Empty : provider.URL,
                 Username = provider == null ? string.Empty : provider.Username,
                 Password = provider == null ? string.Empty : provider.Password,
-                ProviderType = provider == null ? (ProviderType?)null : (Domain.Enums.ProviderType)provider.ProviderTypeId
+                ProviderType = provider == null ? null : (ProviderType)provider.ProviderTypeId
             };
         }
+
+        #endregion
     }
-
-
-
-
-    #endregion
 }
