@@ -8,6 +8,7 @@ using Application.Objects.Panel;
 using Application.Resources.Panel;
 using Application.UseCases.Panel.Partners.Clients.Queries;
 using Application.UseCases.Panel.System.Dashboard.Queries;
+using Domain.Enums;
 using Domain.Models.Bookings;
 using Domain.Models.Partners;
 using MediatR;
@@ -58,11 +59,11 @@ namespace Application.UseCases.Panel.System.Dashboard.Handlers.Queries
                 ClientCreditAmount = clientCreditAmount,
                 ClientCurrencyExpr = clientCurrencyExpr,
                 ExchangeRateForIIRReseller = exchangeRateForIIRReseller,
-                ReserveSucceedCount = requests.Count(c => c.RequestStatusTypeId == 1),
-                ReserveCancelledCount = requests.Count(c => c.RequestStatusTypeId == 2),
-                IssueSucceedCount = request.userGroup != UserGroup.Admin ? 0 : requests.Count(c => c.RequestStatusTypeId == 5 || c.RequestStatusTypeId == 7 || c.RequestStatusTypeId == 8 || c.RequestStatusTypeId == 9 || c.RequestStatusTypeId == 10),
-                IssueQueuedCount = request.userGroup != UserGroup.Admin ? 0 : requests.Count(c => c.RequestStatusTypeId == 4),
-                IssueFailedCount = requests.Count(c => c.RequestStatusTypeId == 6)
+                ReserveSucceedCount = requests.Count(c => c.RequestStatusTypeId == (int)RequestStatusType.ReserveSucceeded),
+                ReserveCancelledCount = requests.Count(c => c.RequestStatusTypeId == (int)RequestStatusType.ReserveCancelled),
+                IssueSucceedCount = request.userGroup != UserGroup.Admin ? 0 : requests.Count(c => c.RequestStatusTypeId == (int)RequestStatusType.IssueSucceeded || c.RequestStatusTypeId == 7 || c.RequestStatusTypeId == 8 || c.RequestStatusTypeId == 9 || c.RequestStatusTypeId == 10),
+                IssueQueuedCount = request.userGroup != UserGroup.Admin ? 0 : requests.Count(c => c.RequestStatusTypeId == (int)RequestStatusType.IssueQueued),
+                IssueFailedCount = requests.Count(c => c.RequestStatusTypeId == (int)RequestStatusType.IssueFailed)
             };
 
             return new SysResult<DashboardDTOModel>()
