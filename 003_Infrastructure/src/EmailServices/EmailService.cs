@@ -38,7 +38,6 @@ namespace Infrastructure.EmailServices
                 smtp.Host = options.Value.emailHost;
                 smtp.EnableSsl = true;
                 smtp.Port = options.Value.emailPort;
-                smtp.UseDefaultCredentials = false;
                 smtp.UseDefaultCredentials = true;
 
                 NetworkCredential NetworkCred = new(options.Value.emailUsername, options.Value.emailPassword);
